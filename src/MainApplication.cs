@@ -25,16 +25,7 @@ class MainApplication{
 
     public static void Main(){
 
-
-string s;
-
         int ArgCnt = Environment.GetCommandLineArgs().Length;
-        s = Environment.GetCommandLineArgs()[0];
-
-        for (int i = 1; i < ArgCnt; i++)
-        {
-            s = s + " " + Environment.GetCommandLineArgs()[i];
-        }
 
         if (ArgCnt != 11)
         {
