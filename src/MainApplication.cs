@@ -93,10 +93,8 @@ class MainApplication{
             stars = new string('*', g_PDC);
             if (g_UserPass != stars)
             {
-                String s1;
-                s1 = g_UserPass;
-                g_PDC = s1.Length;
-                g_UserPass = g_WebLicense.getMd5Hash(s1);
+                g_PDC = g_UserPass.Length;
+                g_UserPass = g_WebLicense.getMd5Hash(g_UserPass);
             }
             else
             {
