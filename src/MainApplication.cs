@@ -100,7 +100,7 @@ class MainApplication{
             {
                 g_UserPass = basOpeReg.GetRegValue("Software\\AEC Applications\\AECLicense", "PKEY");
             }
-            if (!(bool)basOpeReg.SetRegValue("Software\\AEC Applications\\AECLicense", "NAME", g_UserName))
+            if (!basOpeReg.SetRegValue("Software\\AEC Applications\\AECLicense", "NAME", g_UserName))
             {
                 if (g_MsgFlag == 1)
                 {
@@ -108,7 +108,7 @@ class MainApplication{
                 }
                 Environment.Exit(-((ProgramCode / 3 + ProgramCode / 7 + 128) % 127 + 1));
             }
-            if (!(bool)basOpeReg.SetRegValue("Software\\AEC Applications\\AECLicense", "UID", g_UserID))
+            if (!basOpeReg.SetRegValue("Software\\AEC Applications\\AECLicense", "UID", g_UserID))
             {
                 if (g_MsgFlag == 1)
                 {
@@ -116,7 +116,7 @@ class MainApplication{
                 }
                 Environment.Exit(-((ProgramCode / 3 + ProgramCode / 7 + 128) % 127 + 1));
             }
-            if (!(bool)basOpeReg.SetRegWORD("Software\\AEC Applications\\AECLicense", "PDC", g_PDC))
+            if (!basOpeReg.SetRegWORD("Software\\AEC Applications\\AECLicense", "PDC", g_PDC))
             {
                 if (g_MsgFlag == 1)
                 {
@@ -124,7 +124,7 @@ class MainApplication{
                 }
                 Environment.Exit(-((ProgramCode / 3 + ProgramCode / 7 + 128) % 127 + 1));
             }
-            if (!(bool)basOpeReg.SetRegValue("Software\\AEC Applications\\AECLicense", "PKEY", g_UserPass))
+            if (!basOpeReg.SetRegValue("Software\\AEC Applications\\AECLicense", "PKEY", g_UserPass))
             {
                 if (g_MsgFlag == 1)
                 {

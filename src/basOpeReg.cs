@@ -3,9 +3,8 @@ using Microsoft.Win32;
 
     internal static class basOpeReg
 {
-public static object SetRegValue(string strSubKey , string strName , string strValue)
+public static bool SetRegValue(string strSubKey , string strName , string strValue)
     {
-        object results = null;
         RegistryKey regkey;
 
         try
@@ -13,19 +12,16 @@ public static object SetRegValue(string strSubKey , string strName , string strV
             regkey = Registry.CurrentUser.CreateSubKey(strSubKey);
             regkey.SetValue(strName , strValue);
             regkey.Close();
-            results = true;
-            return results;
+            return true;
 
         }
         catch (Exception)
         {
-            results = false;
-            return results;
+            return false;
         }
     }
- public static object SetRegWORD(string strSubKey, string strName, int srcData) 
+ public static bool SetRegWORD(string strSubKey, string strName, int srcData) 
  {
-        object results = null;
         RegistryKey regkey;
 
         try
@@ -33,14 +29,12 @@ public static object SetRegValue(string strSubKey , string strName , string strV
             regkey = Registry.CurrentUser.CreateSubKey(strSubKey);
             regkey.SetValue(strName , srcData, RegistryValueKind.DWord );
             regkey.Close();
-            results = true;
-            return results;
+            return true;
 
         }
         catch (Exception)
         {
-            results = false;
-            return results;
+            return false;
         }
 }
 
